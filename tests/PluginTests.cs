@@ -50,6 +50,18 @@ public class PluginTests : IDisposable
         Assert.Contains("cars/3.html", Assert.Single(session.Logs).Message);
     }
 
+    [Fact]
+    public void Start_LogsASellerThatCantBeReadAndGoesOn()
+    {
+        var plugin = Plugin("1,2");
+        File.Delete(Path.Combine(_site, "users", "1.json"));
+
+        var session = Run(plugin);
+
+        Assert.Equal("Seller 2", Assert.Single(session.Results).Name);
+        Assert.Contains(session.Logs, l => l.Message.Contains("users/1.json"));
+    }
+
     [Theory]
     [InlineData("1,2;3,4;5", 3, 2, 3)]
     [InlineData("1;;2", 10, 2, 1)]
