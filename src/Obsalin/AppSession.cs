@@ -7,11 +7,9 @@
  * several threads must order those calls themselves. A small wrapper type carries marketplace user
  * data.
  */
-using Newtonsoft.Json;
 using Obsalin.Shared;
 using System;
 using System.Collections.Generic;
-using System.IO;
 
 namespace Obsalin
 {
@@ -266,19 +264,6 @@ namespace Obsalin
             Logs = logs;
             LastUpdate = DateTime.UtcNow;
         }
-    }
-
-    /// <summary>
-    /// What a run reads, loaded from settings.json in the running program's base folder.
-    /// </summary>
-    public class AppSettings
-    {
-        public string Address { get; set; }
-        public List<string> Categories { get; set; }
-        public int TargetLimit { get; set; }
-
-        public static AppSettings Load() => JsonConvert.DeserializeObject<AppSettings>(
-            File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "settings.json")));
     }
 
     #region OLX
